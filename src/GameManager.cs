@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public static class GameManager {
 
+	public enum GameMode { Anderson, Johnson }
+
 	public static int Mode;
 
 	public static int Level = 3;

@@ -40,8 +40,8 @@ public class LevelManager : MonoBehaviour
 
         // Exactly one mode root is active when GameManager.Mode is Anderson or Johnson; any other
         // mode leaves both off and falls into the Johnson branch below.
-        AndersonMode.SetActive(GameManager.Mode == GameManager.GameMode.Anderson ? true : false);
-        JohnsonMode.SetActive(GameManager.Mode == GameManager.GameMode.Johnson ? true : false);
+        AndersonMode.SetActive(GameManager.Mode == (int)GameManager.GameMode.Anderson ? true : false);
+        JohnsonMode.SetActive(GameManager.Mode == (int)GameManager.GameMode.Johnson ? true : false);
       
         if (AndersonMode.activeSelf)
         {
@@ -141,7 +141,7 @@ public class LevelManager : MonoBehaviour
             switch (_level.Vehicle)
             {
                 case VehicleType.Father:
-                    if (GameManager.Mode == GameManager.GameMode.Anderson)
+                    if (GameManager.Mode == (int)GameManager.GameMode.Anderson)
                     {
                         _currentVehicle = Instantiate(Anderson.Father);
                     }
@@ -151,7 +151,7 @@ public class LevelManager : MonoBehaviour
                     }
                     break;
                 case VehicleType.Boy:
-                    if (GameManager.Mode == GameManager.GameMode.Anderson)
+                    if (GameManager.Mode == (int)GameManager.GameMode.Anderson)
                     {
                         _currentVehicle = Instantiate(Anderson.Boy);
                     }
