@@ -112,7 +112,7 @@ public static class Scenes
 		var panels = selection.LevelSelectionPanels = new[] { Obj("AndersonLevels", canvas.transform), Obj("JohnsonLevels", canvas.transform) };
 		var levels = panels.Select(p => Enumerable.Range(0, 7).Select(i => Btn("Level" + i, p.transform, () => selection.ButtonPressed(i))).ToArray()).ToArray();
 		var videos = panels.Select(p => Enumerable.Range(0, 7).Select(i => Btn("Video" + i, p.transform)).ToArray()).ToArray();
-		var locks = panels.Select(p => Enumerable.Range(0, 7).Select(i => Add<Image>("Lock" + i, p.transform)).ToArray()).ToArray();
+		var locks = panels.Select(p => Enumerable.Range(0, 7).Select(i => Obj("Lock" + i, p.transform, false).AddComponent<Image>()).ToArray()).ToArray();
 		selection.Buttons1 = levels[0];
 		selection.Buttons2 = levels[1];
 		selection.RewardedVideo1 = videos[0];
@@ -149,7 +149,7 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A story mode of seven levels, all types among them, day and night by turns; level 0 has a
+	/// A story mode of seven levels, all types among them, at night from level 4 on; level 0 has a
 	/// parking pointer and level 4 the starting effect with the family.
 	/// </summary>
 	static Mode Story(string name, Transform prefabs, out GameObject root)
@@ -164,7 +164,7 @@ public static class Scenes
 			{
 				var level = Add<LevelScript>(name + "Level" + i, modeRoot.transform);
 				level.Vehicle = type;
-				level.LightPosition = (LightPosition)(i % 2);
+				level.LightPosition = i < 4 ? LightPosition.DayTime : LightPosition.NightTime;
 				level.StartingPosition = Obj("Start", level.transform).transform;
 				level.StartingPosition.position = new Vector3(10 * i, 0, 5);
 				level.LevelObjective = new[] { name + " level " + i + ": drive to the marker", "Park at the spot", "Well done" };

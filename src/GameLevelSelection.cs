@@ -183,8 +183,7 @@ public class GameLevelSelection : MonoBehaviour
 				} else {
 					RewardedVideo2 [j].gameObject.SetActive (false);
 				}
-				// Mode 1 locks only above Locked2, unlike mode 0.
-				if (j > _lockedLevel2) {
+				if (j >= _lockedLevel2) {
 					LockedImage2 [j].gameObject.SetActive (true);
 				}
 			}

@@ -18,9 +18,9 @@ public class GamePlaySoundManager : MonoBehaviour
 		void Awake ()
 		{
 				AudioSources = GetComponentsInChildren<AudioSource> ();
-				// Missing keys read as 0, so a fresh install starts muted.
-				_music = PlayerPrefs.GetFloat ("Music");
-				_sound = PlayerPrefs.GetFloat ("Sound");
+				// Missing keys read as full volume, so a fresh install starts with sound.
+				_music = PlayerPrefs.GetFloat ("Music", 1);
+				_sound = PlayerPrefs.GetFloat ("Sound", 1);
 				SetMusic ();
 				SetSound ();
 		}

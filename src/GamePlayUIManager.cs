@@ -130,7 +130,7 @@ public class GamePlayUIManager: MonoBehaviour
 		}
 
 		PluginsInitialization.DesignAnalytics("Progression_Normal:Level_("+GameManager.Level+"):Level_("+GameManager.Level+")_Started");
-		PluginsInitialization.DesignAnalytics("Progression_Normal:Level_("+GameManager.Vehicle+"):InGameSequence_"+GameManager.Level+"_Started");
+		PluginsInitialization.DesignAnalytics("Progression_Normal:Level_("+GameManager.Level+"):InGameSequence_"+GameManager.Level+"_Started");
 	}
 
 
@@ -452,6 +452,11 @@ public class GamePlayUIManager: MonoBehaviour
 	void LevelFailed()
 	{
 		ActivatebyIndex(4);
+
+		if(LevelFailedEvent!= null)
+		{
+			LevelFailedEvent.Invoke();
+		}
 
 		GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail,"Level "+ GameManager.Level.ToString(),"Mode "+GameManager.Mode.ToString(),"Vehicle "+GameManager.Vehicle.ToString());
 	}

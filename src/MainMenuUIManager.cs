@@ -40,7 +40,6 @@ public class MainMenuUIManager : MonoBehaviour
         SGame.CloseSetting.onClick.AddListener(CloseSetting);
 
         ActivateByIndex(0);
-        PluginsInitialization.DesignAnalytics("UI_Navigation:Main_Menu_Screen:Sceen_Opened");
 
     }
 
@@ -92,7 +91,7 @@ public class MainMenuUIManager : MonoBehaviour
                 SGame.Low.sprite = SGame.LowNormalSprite;
                 SGame.High.sprite = SGame.HighPressedSprite;
                 SGame.Medium.sprite = SGame.MediumNormalSprite;
-                PluginsInitialization.DesignAnalytics("UI_Navigation:Setting_Screen:LowQuality_BtnClick");
+                PluginsInitialization.DesignAnalytics("UI_Navigation:Setting_Screen:HighQuality_BtnClick");
                 break;
         } 
     }
@@ -115,12 +114,13 @@ public class MainMenuUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Changes the flag only for this session; this method does not write the RemoveAds key that
-    /// Awake checks.
+    /// Sets the flag and writes the RemoveAds key that Awake checks, so the next start stays
+    /// ad-free.
     /// </summary>
     public void RemoveAdsFunction()
     {
         PluginsInitialization.isRemoveAds = true;
+        PlayerPrefs.SetInt("RemoveAds", 1);
         SGame.RemoveAds.gameObject.SetActive(false);
         PluginsInitialization.DesignAnalytics("UI_Navigation:Main_Menu_Screen:Remove_Ads_BtnClick");
     }
@@ -193,9 +193,6 @@ public class MainMenuUIManager : MonoBehaviour
         PluginsInitialization.DesignAnalytics("UI_Navigation:Main_Menu_Screen:PrivacyPolicy_BtnClick");
         Application.OpenURL("http://www.gamemaker.example/privacypolicy.html");
     }
-    /// <summary>
-    /// Awake also sends the screen-opened event, so the first enable reports the opening twice.
-    /// </summary>
     void OnEnable()
     {
         PluginsInitialization.DesignAnalytics("UI_Navigation:Main_Menu_Screen:Sceen_Opened");

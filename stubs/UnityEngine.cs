@@ -225,7 +225,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Sync(GameObject g)
 		{
-			if (loading || g == null) return;
+			if (loading || (object)g == null) return;
 			foreach (var b in Tree(g).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
 			{
 				var live = b.go.activeInHierarchy;
