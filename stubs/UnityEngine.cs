@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return base.Equals(o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj) { if (obj is GameObject g) Engine.Destroy(g); }
 		public static void DontDestroyOnLoad(Object target) { ((target as Component)?.gameObject ?? (GameObject)target).kept = true; }
@@ -329,7 +328,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Return, LeftControl, RightControl }
+	public enum KeyCode { Return, LeftControl, RightControl }
 
 	public static class Input
 	{
@@ -353,7 +352,6 @@ namespace UnityEngine
 		internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return From(a.n + b.n); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return From(a.n - b.n); }
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Quaternion
