@@ -67,8 +67,13 @@ public class AllGameIcons : MonoBehaviour {
 		if (val) {
 			// Clears the animation flag a third of the way through the cycle, e.g. 9 s changeTime
 			// clears after 3 s.
-			Invoke ("StopAnimations", changeTime / 3);
+			StartCoroutine (StopAnimationsRealtime ());
 		}
+	}
+
+	IEnumerator StopAnimationsRealtime () {
+		yield return new WaitForSecondsRealtime (changeTime / 3);
+		StopAnimations ();
 	}
 
 	void StopAnimations () {

@@ -452,6 +452,7 @@ public class GamePlayUIManager: MonoBehaviour
 	void LevelFailed()
 	{
 		ActivatebyIndex(4);
+		Time.timeScale = 0;
 
 		if(LevelFailedEvent!= null)
 		{
@@ -556,11 +557,12 @@ public class GamePlayUIManager: MonoBehaviour
 		else if(_rewardType == RewardType.Double)
 		{
 			
-			// _rewardedCash only drives the displayed total; saved cash gets one more
-			// RewardedVideoCash per rewarded video.
+			// _rewardedCash only drives the displayed total; saved cash gets RewardedVideoCash
+			// once more, and the button goes so the reward doubles only once.
 			_rewardedCash += RewardedVideoCash;
 			LComplete.CashReward.text = _rewardedCash.ToString();
 			PlayerPrefs.SetInt ("Cash", PlayerPrefs.GetInt ("Cash") + RewardedVideoCash);
+			LComplete.DoubleReward.gameObject.SetActive(false);
 		}
 	}
 	

@@ -179,7 +179,7 @@ public class GameplayTests : GameTest
 	public void LevelFailedShowsItsPanelAndPlaysTheFailedClip()
 	{
 		Play(0, 0);
-		Run("click Ok", "send Canvas LevelFailed");
+		Run("click Ok", "send Canvas LevelFailed", "wait 100");
 		Assert.True(Shown("LevelFailedPanel"));
 		Assert.Contains("GameAnalytics: progression Fail Level 0, Mode 0, Vehicle 3", Output);
 		Assert.Contains("ExtraSound plays LevelFailedClip", Output);
