@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 19 to 21: the parts that need no game scene, each built as a scene would hold it.</summary>
+/// <summary>Driving, the gear slider and the rotations, each built as a scene would hold it.</summary>
 public class DrivingTests : GameTest
 {
 	VManagerScript manager;

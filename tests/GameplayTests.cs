@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 11 to 18 and 22: a level of the "Loading" scene, its panels, sound and plugins.</summary>
+/// <summary>A level of the "Loading" scene, its panels, sound and plugins.</summary>
 public class GameplayTests : GameTest
 {
 	GamePlayUIManager ui;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 7: the main menu and the promotion icons.</summary>
+/// <summary>The main menu and the promotion icons.</summary>
 public class MenuTests : GameTest
 {
 	[Fact]

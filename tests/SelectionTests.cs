@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 8 to 10: the level selection.</summary>
+/// <summary>The level selection.</summary>
 public class SelectionTests : GameTest
 {
 	static void AssertOpen(int open, int video)
