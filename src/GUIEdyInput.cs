@@ -115,14 +115,14 @@ public class GUIEdyInput : MonoBehaviour
 
 
 
-		switch((int)_vManager.Input)
+		switch(_vManager.Input)
 		{
 		case 0:
 			steerInput = _vManager._left == true ? -1 : _vManager._right == true ? 1 : 0;
 			break;
 			
 		case 1:
-			steerInput = _vManager.SteeringInput.GetClampedValue();;
+			steerInput = _vManager.SteeringInput.GetClampedValue();
 			break;
 			
 		case 2:
