@@ -54,12 +54,12 @@ public class GameLevelSelection : MonoBehaviour
 			// Only the current mode's level count is loaded and its panel shown; other modes show
 			// neither panel.
 			switch (GameManager.Mode) {
-			case 0:
+			case (int)GameManager.GameMode.Anderson:
 				_level1 = PlayerPrefs.GetInt ("Levels1");
 				LevelSelectionPanels [0].SetActive (true);
 				LevelSelectionPanels [1].SetActive (false);
 				break;
-			case 1:
+			case (int)GameManager.GameMode.Johnson:
 				_level2 = PlayerPrefs.GetInt ("Levels2");
 				LevelSelectionPanels [0].SetActive (false);
 				LevelSelectionPanels [1].SetActive (true);
@@ -143,7 +143,7 @@ public class GameLevelSelection : MonoBehaviour
 	void SetSprite ()
 	{
 		switch (GameManager.Mode) {
-		case 0:
+		case (int)GameManager.GameMode.Anderson:
 			_rewardedVideo1 = PlayerPrefs.GetInt ("RewardedVideo1");
 			_lockedLevel1 = PlayerPrefs.GetInt ("Locked1");
 			for (int j = 0; j < Buttons1.Length; j++) {
@@ -166,7 +166,7 @@ public class GameLevelSelection : MonoBehaviour
 				}
 			}
 			break;
-		case 1:
+		case (int)GameManager.GameMode.Johnson:
 			_rewardedVideo2 = PlayerPrefs.GetInt ("RewardedVideo2");
 			_lockedLevel2 = PlayerPrefs.GetInt ("Locked2");
 			for (int j = 0; j < Buttons2.Length; j++) {
@@ -227,13 +227,13 @@ public class GameLevelSelection : MonoBehaviour
 	public void RewardedVideoSuccessful ()
 	{
 		switch (GameManager.Mode) {
-		case 0:
+		case (int)GameManager.GameMode.Anderson:
 			PlayerPrefs.SetInt ("Levels1", PlayerPrefs.GetInt ("Levels1") + 1);
 			PlayerPrefs.SetInt ("RewardedVideo1", PlayerPrefs.GetInt ("RewardedVideo1") + 1);
 			PlayerPrefs.SetInt ("Locked1", PlayerPrefs.GetInt ("Locked1") + 1);
 			SetSprite ();
 			break;
-		case 1:
+		case (int)GameManager.GameMode.Johnson:
 			PlayerPrefs.SetInt ("Levels2", PlayerPrefs.GetInt ("Levels2") + 1);
 			PlayerPrefs.SetInt ("RewardedVideo2", PlayerPrefs.GetInt ("RewardedVideo2") + 1);
 			PlayerPrefs.SetInt ("Locked2", PlayerPrefs.GetInt ("Locked2") + 1);

@@ -347,7 +347,7 @@ public class GamePlayUIManager: MonoBehaviour
 		
 		switch(GameManager.Mode)
 		{
-		case 0:
+		case (int)GameManager.GameMode.Anderson:
 			// Lower time is better, so a faster run replaces the stored record.
 			if(PlayerPrefs.GetFloat("Level" + GameManager.Level) > _gameTime)
 			{
@@ -356,7 +356,7 @@ public class GamePlayUIManager: MonoBehaviour
 			else if(PlayerPrefs.GetFloat("Level" + GameManager.Level) == 0)
 			{
 				PlayerPrefs.SetFloat("Level" + GameManager.Level, _gameTime);
-				// Mode 0 uses the counters ending in 1 and mode 1 those ending in 2; other modes
+				// Anderson uses the counters ending in 1 and Johnson those ending in 2; other modes
 				// save nothing.
 				PlayerPrefs.SetInt ("Levels1", PlayerPrefs.GetInt ("Levels1") + 1);
 				PlayerPrefs.SetInt ("RewardedVideo1", PlayerPrefs.GetInt ("RewardedVideo1") + 1);
@@ -364,7 +364,7 @@ public class GamePlayUIManager: MonoBehaviour
 			}
 			break;
 
-		case 1:
+		case (int)GameManager.GameMode.Johnson:
 			if(PlayerPrefs.GetFloat("Level" + GameManager.Level) > _gameTime)
 			{
 				PlayerPrefs.SetFloat("Level" + GameManager.Level, _gameTime);
@@ -475,10 +475,10 @@ public class GamePlayUIManager: MonoBehaviour
 		GameManager.Level++;
 
 		PluginsInitialization.DesignAnalytics("UI_Navigation:LevelComplete_Panel:Next_BtnClick");
-		// Six levels per mode: after the last, mode 0 goes to mode selection and the other modes
+		// Six levels per mode: after the last, Anderson goes to mode selection and the other modes
 		// show the all-levels-complete panel.
 		if (GameManager.Level > 6) {
-			if(GameManager.Mode == 0)
+			if(GameManager.Mode == (int)GameManager.GameMode.Anderson)
 			{
 				SceneManager.LoadScene("ModeSelection");
 			}
