@@ -51,8 +51,8 @@ public class GameLevelSelection : MonoBehaviour
 				PlayerPrefs.SetInt ("Locked2", 2);
 			}
 
-			// Only the current mode's level count is loaded and its panel shown; other modes show
-			// neither panel.
+			// Only the current mode's level count is loaded and its panel shown; other modes leave
+			// both panels as they are.
 			switch (GameManager.Mode) {
 			case (int)GameManager.GameMode.Anderson:
 				_level1 = PlayerPrefs.GetInt ("Levels1");

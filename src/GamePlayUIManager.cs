@@ -475,8 +475,8 @@ public class GamePlayUIManager: MonoBehaviour
 		GameManager.Level++;
 
 		PluginsInitialization.DesignAnalytics("UI_Navigation:LevelComplete_Panel:Next_BtnClick");
-		// Six levels per mode: after the last, Anderson goes to mode selection and the other modes
-		// show the all-levels-complete panel.
+		// Seven levels per mode, 0 to 6: after the last, Anderson goes to mode selection and the
+		// other modes show the all-levels-complete panel.
 		if (GameManager.Level > 6) {
 			if(GameManager.Mode == (int)GameManager.GameMode.Anderson)
 			{
