@@ -257,7 +257,7 @@ public class GameLevelSelection : MonoBehaviour
 	void PrintTime (Text _text, int _time)
 	{
 		// Formats seconds as mm : ss, e.g. 125 shows "02 : 05".
-		int min = Mathf.RoundToInt (_time) / 60;
-		_text.text = "" + (min).ToString ("00") + " : " + (Mathf.RoundToInt (_time) % 60).ToString ("00");
+		int min = _time / 60;
+		_text.text = min.ToString ("00") + " : " + (_time % 60).ToString ("00");
 	}
 }

@@ -252,7 +252,7 @@ public class GamePlayUIManager: MonoBehaviour
 	void PrintTime(Text _text,int _time)
 	{
 		int _min= _time/60;
-		_text.text = _min.ToString("00") + ":" + (Mathf.Round(_time) % 60).ToString("00");
+		_text.text = _min.ToString("00") + ":" + (_time % 60).ToString("00");
 	}
 	
 	/// <summary>

@@ -376,8 +376,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Round(float f) { return MathF.Round(f); }
-		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 		public static float Clamp(float value, float min, float max) { return Math.Clamp(value, min, max); }
 	}
 
