@@ -7,7 +7,7 @@ using EVP;
 /// <summary>
 /// Loads the level chosen in GameManager for the active story mode, spawns its vehicle or character
 /// at the level's start point, and points the chase camera, control panel and parking arrow at it.
-/// _index counts the objectives reached in the current level.
+/// _objectiveIndex counts the objectives reached in the current level.
 /// </summary>
 public class LevelManager : MonoBehaviour
 {
@@ -25,7 +25,7 @@ public class LevelManager : MonoBehaviour
     public Transform SunLight;
     public GameObject[] UIControls;
 
-    private int _index;
+    private int _objectiveIndex;
     private GameObject _currentVehicle;
     private LevelScript _level;
     private VehicleCameraController _cameraController;
@@ -57,8 +57,8 @@ public class LevelManager : MonoBehaviour
         if (!_level.StartingEffect)
         {
             // Without the starting effect the first objective and timer show at once; with it they
-            // wait for InvokeFunction.
-            UManager.SetObjective(_level.LevelObjective[_index]);
+            // wait for EndStartingEffect.
+            UManager.SetObjective(_level.LevelObjective[_objectiveIndex]);
             UManager.SetTimer(_level.LevelTime);
         }
         else
@@ -74,7 +74,7 @@ public class LevelManager : MonoBehaviour
         Invoke("VehicleCameraControllerFunction", 0.1f);
     }
     /// <summary>
-    /// Shows the intro panel with the family visible for 3 seconds, then InvokeFunction hands over
+    /// Shows the intro panel with the family visible for 3 seconds, then EndStartingEffect hands over
     /// to the first objective. Time.timeScale is forced to 1 because Invoke runs on scaled time and
     /// would never fire while the game is paused.
     /// </summary>
@@ -82,11 +82,11 @@ public class LevelManager : MonoBehaviour
     {
         UManager.StartingPanelAnimation();
         Time.timeScale = 1f;
-        Invoke("InvokeFunction", 3f);
+        Invoke("EndStartingEffect", 3f);
     }
-    void InvokeFunction()
+    void EndStartingEffect()
     {
-        UManager.SetObjective(_level.LevelObjective[_index]);
+        UManager.SetObjective(_level.LevelObjective[_objectiveIndex]);
         UManager.SetTimer(_level.LevelTime);
         _level.Family.SetActive(false);
     }
@@ -420,7 +420,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void SetUpNewTask()
     {
-        _index++;
-        UManager.SetObjective(_level.LevelObjective[_index]);
+        _objectiveIndex++;
+        UManager.SetObjective(_level.LevelObjective[_objectiveIndex]);
     }
 }
