@@ -243,7 +243,7 @@ public class GameLevelSelection : MonoBehaviour
 		PluginsInitialization.DesignAnalytics ("RewardedVideo:Level_Unlock_Selection_Screen:VideoShown");
 	}
 
-	void DeletePrefab ()
+	void DeletePlayerPrefs ()
 	{
 		PlayerPrefs.DeleteAll ();
 		PlayerPrefs.DeleteKey ("Level1");

@@ -23,7 +23,7 @@ public class GearBoxScript : MonoBehaviour
 
 	}
 	
-	public void onValueChange(float _float)
+	public void onValueChange(float _value)
 	{
 		if (Gear_Slider.value > 0) 
 		{
